@@ -30,6 +30,6 @@ public class BowlScript : MonoBehaviour {
     }
 	public void Shake()
 	{
-	
+		PerlinShake.PlayShake();
 	}
 }
