@@ -10,6 +10,8 @@ public class PerlinShake : MonoBehaviour {
     public float duration = 0.5f;
     public float speed = 1.0f;
     public float magnitude = 0.1f;
+    private Vector3 originalCamPos;
+    private bool shaking;
     public void PlayShake()
     {
         // Restarting stops a running shake first, so two coroutines never fight over the camera
@@ -30,7 +32,12 @@ public class PerlinShake : MonoBehaviour {
     {
         float elapsed = 0.0f;
 
-        Vector3 originalCamPos = Camera.main.transform.position;
+        // A shake that restarts a running one keeps the first one's starting position.
+        if (!shaking)
+        {
+            originalCamPos = Camera.main.transform.position;
+        }
+        shaking = true;
 
         // A random offset into the noise field makes each shake follow a different path.
         float randomStart = UnityEngine.Random.Range(-1000.0f, 1000.0f);
@@ -55,5 +62,6 @@ public class PerlinShake : MonoBehaviour {
         }
         // reset
         Camera.main.transform.position = originalCamPos;
+        shaking = false;
     }
 }

@@ -175,6 +175,8 @@ public class GameTests {
         Assert.InRange(shaken.x - before.x, -0.1f, 0.1f);
         run("wait 1");
         Assert.Equal(before, Camera.main.transform.position);
+        run("key Space", "wait 0.1", "key Space", "wait 1");
+        Assert.Equal(before, Camera.main.transform.position);
     }
 
     [Fact]
