@@ -155,7 +155,7 @@ public class GameController : SingletonBehaviour<GameController> {
         {
             print("Cannot bet more!");
         }
-        else if(moneyID != -1 && (temp - moneyValues[moneyID] > 0))
+        else if(moneyID != -1 && (temp - moneyValues[moneyID] >= 0))
         {
             imgMoneys[totalBetTime].gameObject.SetActive(true);
             imgMoneys[totalBetTime].transform.SetParent(btnBets[id].transform);

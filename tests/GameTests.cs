@@ -54,7 +54,7 @@ public class GameTests {
     public void BettingPlacesTheChipAndRefusesWhatItCannotTake()
     {
         GameController game = start("TOTAL_COIN=100");
-        run("click btnMoneys3", "click btnBets2");
+        run("click btnMoneys4", "click btnBets2");
         Assert.Equal(0, game.betted[2]);
         run("click btnMoneys0", "click btnBets2");
         Assert.Same(game.btnBets[2].transform, game.imgMoneys[0].transform.parent);
