@@ -446,7 +446,7 @@ public class GameController : SingletonBehaviour<GameController> {
 }
 
 [System.Serializable]
-public class HTConfig : MonoBehaviour{
+public class HTConfig {
     public List<long> result;
     public HTConfig(List<long> result) {
         this.result = result;

@@ -232,7 +232,9 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true });
+        public static T FromJson<T>(string json) => typeof(MonoBehaviour).IsAssignableFrom(typeof(T))
+            ? throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + "'.")
+            : JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true });
     }
 
     /// <summary>
