@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Plays the game through the scene that the start builds, one job a test, then the rules that the
-/// jobs rest on. Each test starts the game anew with its own saved prefs.
+/// Plays the game through the scene that the start builds, one test for each thing a player does,
+/// then the rules that those rest on. Each test starts the game anew with its own saved prefs.
 /// </summary>
 public class GameTests {
     static GameController start(string prefs = "")
