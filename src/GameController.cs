@@ -89,7 +89,7 @@ public class GameController : SingletonBehaviour<GameController> {
 		{
 			preResult[i] = result[i];
 			pre2Result[i] = preResult[i];
-			imgResults[i].GetComponent<Image>().sprite = Resources.Load<Sprite>(RESOURCE_PATH + "bc_" + result[i]);
+			imgResults[i].sprite = Resources.Load<Sprite>(RESOURCE_PATH + "bc_" + result[i]);
 		}
 
         btnBack.onClick.AddListener(onBtnBack);
@@ -189,24 +189,24 @@ public class GameController : SingletonBehaviour<GameController> {
     }
     void onBtnSoundOn()
     {
-        myMusic.gameObject.SetActive(true);
+        myMusic.SetActive(true);
         btnSoundOff.gameObject.SetActive(true);
         btnSoundOn.gameObject.SetActive(false);
     }
     void onBtnSoundOff()
     {
-        myMusic.gameObject.SetActive(false);
+        myMusic.SetActive(false);
         btnSoundOff.gameObject.SetActive(false);
         btnSoundOn.gameObject.SetActive(true);
     }
     public void onBtnSetting()
     {
-        panelSetting.gameObject.SetActive(true);
+        panelSetting.SetActive(true);
         mySound.playSoundBtn();
     }
     public void onBtnSettingOK()
     {
-        panelSetting.gameObject.SetActive(false);
+        panelSetting.SetActive(false);
         mySound.playSoundBtn();
     }
     /// <summary>
@@ -352,7 +352,7 @@ public class GameController : SingletonBehaviour<GameController> {
         for (int i = 0; i < imgResults.Length; i++)
         {
             imgResults[i].gameObject.SetActive(true);
-            imgResults[i].GetComponent<Image>().sprite = Resources.Load<Sprite>(RESOURCE_PATH + "bc_" + PlayerInfos.ResultList[result[i]]);
+            imgResults[i].sprite = Resources.Load<Sprite>(RESOURCE_PATH + "bc_" + PlayerInfos.ResultList[result[i]]);
         }
         string res = string.Empty;
         foreach (var v in preResult)
