@@ -250,9 +250,9 @@ public class GameController : SingletonBehaviour<GameController> {
     public void onBtnMo0()
     {
         Scroll(0, 1);
-        Dices[0].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[0]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[1].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[1]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[2].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[2]])] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[0].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[0]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[1].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[1]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[2].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[2]]] + new Vector3(0, Random.Range(0, 360), 0);
         BtnMo.gameObject.SetActive(false);
         bowlAnimator.Play("bowlOpen");
         onBtnBack();
@@ -260,9 +260,9 @@ public class GameController : SingletonBehaviour<GameController> {
     public void onBtnMo1()
     {
         Scroll(2, 3);
-        Dices[0].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[0]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[1].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[1]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[2].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[2]])] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[0].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[0]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[1].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[1]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[2].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[2]]] + new Vector3(0, Random.Range(0, 360), 0);
         BtnMo.gameObject.SetActive(false);
         bowlAnimator.Play("bowlOpen");
         onBtnBack();
@@ -270,9 +270,9 @@ public class GameController : SingletonBehaviour<GameController> {
     public void onBtnMo2()
     {
         Scroll(4, 5);
-        Dices[0].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[0]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[1].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[1]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[2].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[2]])] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[0].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[0]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[1].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[1]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[2].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[2]]] + new Vector3(0, Random.Range(0, 360), 0);
         BtnMo.gameObject.SetActive(false);
         bowlAnimator.Play("bowlOpen");
         onBtnBack();
@@ -280,9 +280,9 @@ public class GameController : SingletonBehaviour<GameController> {
 	public void onBtnMo()
     {
         Scroll(-1, -1);
-        Dices[0].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[0]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[1].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[1]])] + new Vector3(0, Random.Range(0, 360), 0);
-        Dices[2].transform.eulerAngles = _vResults[(PlayerInfos.ResultList[result[2]])] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[0].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[0]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[1].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[1]]] + new Vector3(0, Random.Range(0, 360), 0);
+        Dices[2].transform.eulerAngles = _vResults[PlayerInfos.ResultList[result[2]]] + new Vector3(0, Random.Range(0, 360), 0);
         BtnMo.gameObject.SetActive(false);
         bowlAnimator.Play("bowlOpen");
         onBtnBack();
