@@ -354,11 +354,6 @@ public class GameController : SingletonBehaviour<GameController> {
             imgResults[i].gameObject.SetActive(true);
             imgResults[i].sprite = Resources.Load<Sprite>(RESOURCE_PATH + "bc_" + PlayerInfos.ResultList[result[i]]);
         }
-        string res = string.Empty;
-        foreach (var v in preResult)
-        {
-            res += v;
-        }
         int totalbet = 0;
         for (int i = 0; i < 6; i++)
         {
