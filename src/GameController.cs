@@ -140,14 +140,14 @@ public class GameController : SingletonBehaviour<GameController> {
         PanelMenu.SetActive(true);
     }
     /// <summary>
-    /// temp is a working balance for this round; it is taken from TOTAL_COIN only on the first chip
+    /// workingBalance is the balance for this round; it is taken from TOTAL_COIN only on the first chip
     /// placed.
     /// </summary>
     public void onBtnBetItem(int id)
     {
         if(totalBetTime == 0)
         {
-            temp = PlayerInfos.TOTAL_COIN;
+            workingBalance = PlayerInfos.TOTAL_COIN;
         }
         mySound.playSoundBtn();
 		// At most six chips per round, one for each entry in imgMoneys.
@@ -155,7 +155,7 @@ public class GameController : SingletonBehaviour<GameController> {
         {
             print("Cannot bet more!");
         }
-        else if(moneyID != -1 && (temp - moneyValues[moneyID] >= 0))
+        else if(moneyID != -1 && (workingBalance - moneyValues[moneyID] >= 0))
         {
             imgMoneys[totalBetTime].gameObject.SetActive(true);
             imgMoneys[totalBetTime].transform.SetParent(btnBets[id].transform);
@@ -164,12 +164,12 @@ public class GameController : SingletonBehaviour<GameController> {
             imgMoneys[totalBetTime].sprite = Resources.Load<Sprite>("m" + moneyID);
             totalBetTime++;
 			betted [id] += moneyValues [moneyID];
-            temp -= moneyValues[moneyID];
-			textBalance.text = string.Empty + temp+"k";
+            workingBalance -= moneyValues[moneyID];
+			textBalance.text = string.Empty + workingBalance+"k";
         }
     }
 	private int totalBetTime = 0;
-    private long temp;
+    private long workingBalance;
     // Update is called once per frame
     void Update() {
         textTime.text = string.Empty + sliderTime.value + "s";
